@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GameState {
+    Start,
+    Stop,
+    Aid,
+    Main,
+    Over,
+}
