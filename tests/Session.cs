@@ -1,0 +1,51 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game the way the example does, each time with the statics a new process would have.
+public static class Session
+{
+    private static List<(FieldInfo, object)> statics;
+
+    public static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "colorjump-" + Guid.NewGuid())).FullName;
+
+    public static string Launch(string folder, Action setup, params string[] lines)
+    {
+        statics ??= new[] { typeof(Host), typeof(GameManger), typeof(Program) }.SelectMany(t => t.Assembly.GetTypes())
+            .Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToList();
+        foreach (var (field, value) in statics)
+        {
+            if (!field.IsInitOnly) field.SetValue(null, value);
+            else field.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(value, null);
+        }
+        Host.PersistentDataPath = folder;
+        UnityEngine.Random.InitState(7);
+        setup?.Invoke();
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Program.Start();
+            Program.Run(new StringReader(string.Join("\n", lines)));
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    // The screen report after the last line.
+    public static string Screen(string output) => output.Substring(output.LastIndexOf("\n> ", StringComparison.Ordinal) + 1);
+
+    public static GameManger Game => Host.FindAll<GameManger>().Single();
+}
