@@ -204,8 +204,9 @@ public static class Program
         GameObject rating = Make("Rating_Window", gm.Evaluation_Object.transform);
         gm.Evaluation_Position_Tween = Tween<TweenPosition>(rating, 0.3f);
         gm.Evaluation_Alpha_Tween = Tween<TweenAlpha>(rating, 0.3f);
-        gm.Evaluation_UI = Enumerable.Range(1, 5).Select(i => Sprite(Button("Rate" + i, rating, -400 + 160 * i, 100), "Star_None"))
-            .Append(Sprite(Button("Rate", rating, -100, -200), "Rate_None")).ToArray();
+        List<UISprite> stars = Enumerable.Range(1, 5).Select(i => Sprite(Button("Rate" + i, rating, -400 + 160 * i, 100), "Star_None")).ToList();
+        stars.Add(Sprite(Button("Rate", rating, -100, -200), "Rate_None"));
+        gm.Evaluation_UI = stars.ToArray();
         Button("Close", rating, 100, -200);
         gm.Evaluation_Thanks_Object = Panel("Thanks", ui.transform, false, -5);
         Sprite(gm.Evaluation_Thanks_Object, "Thanks");

@@ -35,6 +35,38 @@ public static class Session
         try
         {
             Program.Start();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output + Lines(lines);
+    }
+
+    // Steps on, as a player would: a jump to the next tile, or a double jump over a tile of the wrong colour.
+    public static string Hop() => Lines(Wrong(Next) ? new[] { "tap", "wait 0.2", "tap", "wait 0.4" } : new[] { "tap", "wait 0.35" });
+
+    public static Obstacle Next => Host.FindAll<Obstacle>().Where(t => t.transform.position.z > Game.Ball.position.z + 0.1f).OrderBy(t => t.transform.position.z).First();
+
+    public static bool Wrong(Obstacle tile) => tile.CompareTag("1") && tile.name[1] - '0' != Array.IndexOf(Game.Ground_Cube_Material, Game.Character_Mesh_Renderer.material);
+
+    public static int Score => int.Parse(Game.Score_Text.text);
+
+    // A folder whose prefs say the game was played before.
+    public static string Played(int plays, int best = 0)
+    {
+        string folder = NewFolder();
+        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), $"First_Game\t1\nPlay_Number\t{plays}\nBest\t{best}\n");
+        return folder;
+    }
+
+    public static string Lines(params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
             Program.Run(new StringReader(string.Join("\n", lines)));
         }
         finally

@@ -154,7 +154,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random random = new System.Random();
+        // The setting RANDOM_SEED makes every start lay the same road.
+        private static System.Random random = int.TryParse(Environment.GetEnvironmentVariable("RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 
         public static void InitState(int seed)
         {
