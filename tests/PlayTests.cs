@@ -46,11 +46,12 @@ public class PlayTests
         Start_Game(folder);
         for (int i = 0; i < 3; i++) Session.Hop();
         int score = Session.Score;
-        string output = Session.Lines("wait 8");
+        string output = Session.Lines("wait 8", "click Rank");
         Assert.Contains("state: Start, timeScale 1\n  panels: Menu\n  labels: Best=B " + score + ", Last_Score=" + score + "\n", output);
         Assert.Equal(score, PlayerPrefs.GetInt("Best"));
         Assert.Equal(score, PlayerPrefs.GetInt("Last_Score"));
         Assert.Contains("Ads: interstitial YOUR_AD_UNIT_ID destroyed", output);
+        Assert.Contains("PlayGames leaderboard: YOUR_LEADERBOARD_ID = " + score + "\n", output);
     }
 
     [Fact]

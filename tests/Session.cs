@@ -53,10 +53,10 @@ public static class Session
     public static int Score => int.Parse(Game.Score_Text.text);
 
     // A folder whose prefs say the game was played before.
-    public static string Played(int plays, int best = 0)
+    public static string Played(int plays, int best = 0, int overs = 0)
     {
         string folder = NewFolder();
-        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), $"First_Game\t1\nPlay_Number\t{plays}\nBest\t{best}\n");
+        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), $"First_Game\t1\nPlay_Number\t{plays}\nBest\t{best}\nOver_Number\t{overs}\n");
         return folder;
     }
 
