@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -29,18 +28,7 @@ public static class Session
         Host.PersistentDataPath = folder;
         UnityEngine.Random.InitState(7);
         setup?.Invoke();
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Program.Start();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output + Lines(lines);
+        return Capture(Program.Start) + Lines(lines);
     }
 
     // Steps on, as a player would: a jump to the next tile, or a double jump over a tile of the wrong colour.
@@ -60,14 +48,17 @@ public static class Session
         return folder;
     }
 
-    public static string Lines(params string[] lines)
+    public static string Lines(params string[] lines) => Capture(() => Program.Run(new StringReader(string.Join("\n", lines))));
+
+    // What the game prints while the action runs.
+    private static string Capture(Action action)
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            Program.Run(new StringReader(string.Join("\n", lines)));
+            action();
         }
         finally
         {
