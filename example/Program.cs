@@ -26,7 +26,7 @@ public static class Program
         Host.RegisterScene(1, Scene);
         Host.LoadScene(0);
         for (int i = 0; i < 600 && !Host.FindAll<GameManger>().Any(); i++) Host.Frame(Frame);
-        Host.Frame(Frame);
+        for (int i = 0; i < 10; i++) Host.Frame(Frame);
     }
 
     public static void Run(TextReader input)

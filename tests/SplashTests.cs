@@ -31,19 +31,22 @@ public class SplashTests
     }
 
     [Fact]
-    public void Later_launch_shows_the_promo_frozen_until_it_is_clicked()
+    public void Later_launch_shows_the_promo_frozen_until_the_first_line_clicks_or_closes_it()
     {
         string folder = Session.NewFolder();
         Session.Launch(folder, Online(Gateway), "wait 0.1");
-        string output = Session.Launch(folder, Online(Gateway), "wait 1", "click Sound", "click My_ADS", "click Sound");
-        string[] screens = output.Split("\n> ");
-        Assert.Contains("timeScale 0\n  panels: Black, Menu, Promo\n", screens[1]);
-        Assert.Contains("Sound=Sound-on", screens[2]);
-        Assert.Contains("OpenURL: https://gateway.example/promo", screens[3]);
-        Assert.Contains("timeScale 1\n  panels: Menu\n", screens[3]);
-        Assert.Contains("Sound=Mute", screens[4]);
+        string[] screens = Session.Launch(folder, Online(Gateway), "click My_ADS", "click Sound").Split("\n> ");
+        Assert.Contains("OpenURL: https://gateway.example/promo", screens[1]);
+        Assert.Contains("timeScale 1\n  panels: Menu\n", screens[1]);
+        Assert.Contains("Sound=Mute", screens[2]);
         Assert.Equal(1100, Session.Game.My_ADS_UI.width);
         Assert.Equal(500, Session.Game.My_ADS_UI.height);
+
+        screens = Session.Launch(folder, Online(Gateway), "click Sound", "click Close").Split("\n> ");
+        Assert.Contains("timeScale 0\n  panels: Black, Menu, Promo\n", screens[1]);
+        Assert.Contains("Sound=Mute", screens[1]);
+        Assert.Contains("timeScale 1\n  panels: Menu\n", screens[2]);
+        Assert.Contains("timeScale 1\n  panels: Menu\n", Session.Launch(folder, Online(Gateway), "back"));
 
         File.Delete(Path.Combine(folder, "promo.png"));
         string missing = Session.Launch(folder, () => Host.Offline = true, "click Sound");
