@@ -56,7 +56,7 @@ public class MenuTests
         Assert.Contains("Exit=quit", screens[1]);
         Assert.Contains("panels: Menu\n", screens[2]);
         Assert.Contains("panels: Menu\n", screens[4]);
-        Assert.Contains("Notification #1 in 28800 s: Color Jump - Come play Color Jump!", screens[5]);
+        Assert.Contains("Notification #1 in 28800 s", screens[5]);
         Assert.Contains("Notification #1 in 28800 s", screens[7]);
         Assert.Contains("Application.Quit", screens[8]);
         Assert.Equal(9, screens.Length);

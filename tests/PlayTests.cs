@@ -66,7 +66,7 @@ public class PlayTests
         Assert.Contains("Rate1=Star, Rate2=Star, Rate3=Star, Rate4=Star_None, Rate5=Star_None, Rate=Rate", screens[4]);
         Assert.Contains("panels: Black, Menu, Thanks\n", screens[5]);
         Assert.Contains("panels: Menu\n", screens[6]);
-        Assert.Contains("OpenURL: market://details?id=com.bradenia.colorjump", screens[9]);
+        Assert.Contains("OpenURL: market://details?id=", screens[9]);
         Assert.Contains("panels: Menu\n", screens[9]);
         Assert.Equal(2, PlayerPrefs.GetInt("Evaluation_Number"));
     }

@@ -27,7 +27,7 @@ public class ServiceTests
     {
         string folder = Session.NewFolder();
         string[] screens = Session.Launch(folder, null, "click NoADS", "click Restore").Split("\n> ");
-        Assert.Contains("Store: com.bradenia.colorjump_noads not paid", screens[1]);
+        Assert.Contains("_noads not paid", screens[1]);
         Assert.Equal(0, PlayerPrefs.GetInt("NoADS"));
         Assert.Contains("Network=complete", screens[2]);
 

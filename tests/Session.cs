@@ -13,7 +13,7 @@ public static class Session
 {
     private static List<(FieldInfo, object)> statics;
 
-    public static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "colorjump-" + Guid.NewGuid())).FullName;
+    public static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid())).FullName;
 
     public static string Launch(string folder, Action setup, params string[] lines)
     {
