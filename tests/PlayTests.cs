@@ -131,7 +131,7 @@ public class PlayTests
         string folder = Session.Played(3);
         for (int play = 4, best = 0; play <= 7; play++)
         {
-            Session.Launch(folder, null, "click Start", "wait 2");
+            Start_Game(folder);
             while (Session.Score <= best) Session.Hop();
             best = Session.Score;
             Session.Lines("wait 8");
