@@ -21,7 +21,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item index = Object_Sum[i];
-            if (index.active)
+            if (index != null && index.active)
                 yield return index.gameObject;
         }
     }
@@ -47,7 +47,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (!item.active)
+            if (item != null && !item.active)
             {
                 item.gameObject.transform.parent = Parent;
                 item.active = true;
@@ -108,7 +108,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item.gameObject == gameObject)
+            if (item != null && item.gameObject == gameObject)
             {
                 item.active = false;
                 item.gameObject.SetActive(false);
@@ -157,7 +157,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item.gameObject == gameObject)
+            if (item != null && item.gameObject == gameObject)
             {
                 if (item.obstacle != null)
                     item.obstacle.Trigger_On(On);
@@ -174,7 +174,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (gameObject == item.gameObject)
+            if (item != null && gameObject == item.gameObject)
             {
                 for (int k = 0; k < item.obstacle.Ground_Filter.Length; k++)
                     item.obstacle.Ground_Randerer[k].material = material[k];
@@ -191,7 +191,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (gameObject == item.gameObject)
+            if (item != null && gameObject == item.gameObject)
             {
                 item.obstacle.Light_Scale_Tween.Play();
                 for (int k = 0; k < item.obstacle.Light_Alpha_Tween.Length; k++)
@@ -209,7 +209,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (gameObject == item.gameObject)
+            if (item != null && gameObject == item.gameObject)
             {
                 item.obstacle.Trace_Object.SetActive(true);
                 item.obstacle.Trace_Renderer.sprite = Trace_Sprite;

@@ -126,6 +126,18 @@ public class PlayTests
     }
 
     [Fact]
+    public void A_tile_pool_of_fewer_than_forty_lends_and_takes_back_what_it_holds()
+    {
+        var pool = new MemoryPool();
+        pool.Create(new GameObject("Tile"), 2);
+        GameObject first = pool.NewItem(null, null, 0, null, null, false);
+        Assert.NotNull(pool.NewItem(null, null, 0, null, null, false));
+        Assert.Null(pool.NewItem(null, null, 0, null, null, false));
+        pool.RemoveItem(first);
+        Assert.Single(pool.Cast<GameObject>());
+    }
+
+    [Fact]
     public void Rating_prompt_after_a_new_best_from_the_fifth_play_twice_at_most()
     {
         string folder = Session.Played(3);
