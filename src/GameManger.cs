@@ -989,7 +989,9 @@ public class GameManger : MonoBehaviour
 						
 						Evaluation_Object.SetActive(false);
 						
-						PlayerPrefs.SetInt("Evaluation_Number", 2);
+						Evaluation_Number = 2;
+						
+						PlayerPrefs.SetInt("Evaluation_Number", Evaluation_Number);
 					}
 				}
 				else if(Hit.collider.name.Substring(0, 4) == "Rate")
