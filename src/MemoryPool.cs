@@ -21,13 +21,14 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item index = Object_Sum[i];
-            if (index != null && index.active)
+            if (index.active)
                 yield return index.gameObject;
         }
     }
 
     public void Create(UnityEngine.Object original, int count)
     {
+        Object_Sum = new Item[count];
         for (int i = 0; i < count; i++)
         {
             Item item = new Item();
@@ -47,7 +48,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item != null && !item.active)
+            if (!item.active)
             {
                 item.gameObject.transform.parent = Parent;
                 item.active = true;
@@ -108,7 +109,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item != null && item.gameObject == gameObject)
+            if (item.gameObject == gameObject)
             {
                 item.active = false;
                 item.gameObject.SetActive(false);
@@ -157,7 +158,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item != null && item.gameObject == gameObject)
+            if (item.gameObject == gameObject)
             {
                 if (item.obstacle != null)
                     item.obstacle.Trigger_On(On);
@@ -174,7 +175,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item != null && gameObject == item.gameObject)
+            if (gameObject == item.gameObject)
             {
                 for (int k = 0; k < item.obstacle.Ground_Filter.Length; k++)
                     item.obstacle.Ground_Randerer[k].material = material[k];
@@ -191,7 +192,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item != null && gameObject == item.gameObject)
+            if (gameObject == item.gameObject)
             {
                 item.obstacle.Light_Scale_Tween.Play();
                 for (int k = 0; k < item.obstacle.Light_Alpha_Tween.Length; k++)
@@ -209,7 +210,7 @@ public class MemoryPool : IDisposable, IEnumerable
         for (int i = 0; i < count; i++)
         {
             Item item = Object_Sum[i];
-            if (item != null && gameObject == item.gameObject)
+            if (gameObject == item.gameObject)
             {
                 item.obstacle.Trace_Object.SetActive(true);
                 item.obstacle.Trace_Renderer.sprite = Trace_Sprite;
