@@ -126,7 +126,7 @@ public class GameManger : MonoBehaviour
 	private Vector3 Cube_Road_Jump_Vector;
 	
 	private Vector3 Jump_Departure;
-	private Vector3 Jump_Width;
+	private Vector3 Jump_Landing;
 	private Vector3 Jump_Arrival_Vector;
 	private Vector3 Camera_Transform_Vector;
 	
@@ -171,7 +171,7 @@ public class GameManger : MonoBehaviour
 	
 	private float Ball_Height;
 	private float Ball_Jump_Speed;
-	private float Jump_Distance;
+	private float Jump_Time;
 	private float PegTop_Speed;
 	private float PegTop_Speed_Up;
 	private float PegTop_Distance;
@@ -622,15 +622,15 @@ public class GameManger : MonoBehaviour
 					{
 						// A tap late in a jump (past 90% of its duration) is queued and runs on
 						// landing, so taps are never lost near the end of a jump.
-						if(Jump_Distance > Ball_Position_Tween.duration * 0.9f)
+						if(Jump_Time > Ball_Position_Tween.duration * 0.9f)
 						{
 							Ball_Jump_Reservation = true;
 							
 							Double_Ball_Jump = true;
 						}
-						else if(Jump_Distance == 0 || Double_Ball_Jump)
+						else if(Jump_Time == 0 || Double_Ball_Jump)
 						{
-							if(Jump_Distance != 0)
+							if(Jump_Time != 0)
 							{
 								Double_Ball_Jump = false;
 								
@@ -1208,7 +1208,7 @@ public class GameManger : MonoBehaviour
 			
 			My_Road = 0;
 			
-			Jump_Distance = 0;
+			Jump_Time = 0;
 			
 			Ball_Jump_Speed = 0.3f;
 			
@@ -1568,13 +1568,13 @@ public class GameManger : MonoBehaviour
 		
 		Jump_Departure = Ball.position;
 		
-		Jump_Width = Jump_Arrival_Vector;
+		Jump_Landing = Jump_Arrival_Vector;
 		
 		Ball_Rotation_Tween.duration = Ball_Jump_Speed;
 		
 		Ball_Position_Tween.duration = Ball_Jump_Speed;
 		
-		if(Jump_Departure.x > Jump_Width.x)
+		if(Jump_Departure.x > Jump_Landing.x)
 		{
 			Ball_Rotation_Tween.to = Vector3.forward * 180;
 		}
@@ -1591,9 +1591,9 @@ public class GameManger : MonoBehaviour
 		
 		Ball_Position_Tween.to = Ball_Position_Tween.from + Vector3.up * 0.7f;
 		
-		Jump_Distance = 0;
+		Jump_Time = 0;
 		
-		Jump_Width.y = Ball_Height;
+		Jump_Landing.y = Ball_Height;
 		
 		Ball_Position_Tween.ResetToBeginning();
 		
@@ -1611,14 +1611,14 @@ public class GameManger : MonoBehaviour
 			// The jump clock advances only in Main, so pausing or game over freezes the ball
 			// mid-arc. The coroutine restarts itself each frame until the clock passes the tween
 			// duration.
-			Jump_Distance += Time.deltaTime;
+			Jump_Time += Time.deltaTime;
 		}
 		
-		if(Jump_Distance <= Ball_Position_Tween.duration)
+		if(Jump_Time <= Ball_Position_Tween.duration)
 		{
 			// The position tween bobs 0.7 above a base point that is lerped along the ground from
 			// departure to arrival. This gives the arc while the rotation tween spins the ball.
-			Ball_Position_Tween.from = Vector3.Lerp(Jump_Departure, Jump_Width, Jump_Distance / Ball_Position_Tween.duration);
+			Ball_Position_Tween.from = Vector3.Lerp(Jump_Departure, Jump_Landing, Jump_Time / Ball_Position_Tween.duration);
 			
 			Ball_Position_Tween.to = Ball_Position_Tween.from + Vector3.up * 0.7f;
 
@@ -1704,7 +1704,7 @@ public class GameManger : MonoBehaviour
 						
 						Speed_Down_Object[Speed_Down_Number].SetActive(true);
 						
-						Speed_Down_Transform[Speed_Down_Number].position = Jump_Width;
+						Speed_Down_Transform[Speed_Down_Number].position = Jump_Landing;
 						
 						Speed_Down_Transform[Speed_Down_Number].eulerAngles = Vector3.zero;
 					}
@@ -1783,7 +1783,7 @@ public class GameManger : MonoBehaviour
 				Best_Text[1].text = string.Empty;
 			}
 			
-			Jump_Distance = 0;
+			Jump_Time = 0;
 			
 			if(Ball_Jump_Reservation && GS == GameState.Main)
 			{
@@ -1797,14 +1797,14 @@ public class GameManger : MonoBehaviour
 				{
 					// A queued jump is dropped while stunned, and the ball is simply set on the
 					// tile.
-					Ball.position = Jump_Width;
+					Ball.position = Jump_Landing;
 					
 					Ball_Rigidbody.isKinematic = false;
 				}
 			}
 			else
 			{
-				Ball.position = Jump_Width;
+				Ball.position = Jump_Landing;
 				
 				Ball_Rigidbody.isKinematic = false;
 			}
