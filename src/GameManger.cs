@@ -172,8 +172,8 @@ public class GameManger : MonoBehaviour
 	private float Ball_Height;
 	private float Ball_Jump_Speed;
 	private float Jump_Time;
+	private float PegTop_Travel;
 	private float PegTop_Speed;
-	private float PegTop_Speed_Up;
 	private float PegTop_Distance;
 	private float Stun_Timer;
 	
@@ -385,11 +385,11 @@ public class GameManger : MonoBehaviour
 					
 					if(Item_Speed_Down)
 					{
-						PegTop_Speed += Time.deltaTime * 0.8f;
+						PegTop_Travel += Time.deltaTime * 0.8f;
 					}
 					else if(PegTop_Booster)
 					{
-						PegTop_Speed += Time.deltaTime * 2.7f;
+						PegTop_Travel += Time.deltaTime * 2.7f;
 						
 						if(Vector3.Distance(Vector3.forward * Ball.position.z, Vector3.forward * PegTop_Transform.position.z) < 2)
 						{
@@ -398,19 +398,19 @@ public class GameManger : MonoBehaviour
 					}
 					else
 					{
-						PegTop_Speed += Time.deltaTime * PegTop_Speed_Up;
+						PegTop_Travel += Time.deltaTime * PegTop_Speed;
 					}
 					
-					// The top moves along its waypoint list. PegTop_Speed is the distance
+					// The top moves along its waypoint list. PegTop_Travel is the distance
 					// travelled on the current leg, and reaching the leg length advances to the
 					// next waypoint.
-					PegTop_Transform.position = Vector3.Lerp(PegTop_List[0], PegTop_List[1], PegTop_Speed / PegTop_Distance);
+					PegTop_Transform.position = Vector3.Lerp(PegTop_List[0], PegTop_List[1], PegTop_Travel / PegTop_Distance);
 					
-					if(PegTop_Distance <= PegTop_Speed)
+					if(PegTop_Distance <= PegTop_Travel)
 					{
 						PegTop_List.RemoveAt(0);
 						
-						PegTop_Speed = 0;
+						PegTop_Travel = 0;
 						
 						PegTop_Distance = Vector3.Distance(PegTop_List[0], PegTop_List[1]);
 						
@@ -1029,11 +1029,11 @@ public class GameManger : MonoBehaviour
 		// single-digit colour index.
 		Ground_Color_Number = int.Parse(Ground_Object.name.Substring(1, 1));
 		
-		// The top's per-frame acceleration creeps up by 0.01 per tile, capped near 2.3. Zero is
+		// The top's speed creeps up by 0.01 per tile, capped near 2.3. Zero is
 		// left alone.
-		if(PegTop_Speed_Up < 2.3f && PegTop_Speed_Up != 0)
+		if(PegTop_Speed < 2.3f && PegTop_Speed != 0)
 		{
-			PegTop_Speed_Up += 0.01f;
+			PegTop_Speed += 0.01f;
 		}
 		
 		// If the top has fallen more than 2.9 units behind on z, it boosts until it is within 2
@@ -1218,9 +1218,9 @@ public class GameManger : MonoBehaviour
 			
 			PegTop_Distance = 0;
 			
-			PegTop_Speed = 0;
+			PegTop_Travel = 0;
 			
-			PegTop_Speed_Up = 1.3f;
+			PegTop_Speed = 1.3f;
 			
 			Score = 0;
 			
