@@ -121,7 +121,7 @@ public class GameManger : MonoBehaviour
 	private List<Vector3> PegTop_List = new List<Vector3>();
 	
 	private Vector3 Ball_Position;
-	private Vector3 Shop_Click;
+	private Vector3 Press_Point;
 	private Vector3 Cube_Road_Vector;
 	private Vector3 Cube_Road_Jump_Vector;
 	
@@ -665,7 +665,7 @@ public class GameManger : MonoBehaviour
 				Audio_Play[9].Play();
 			}
 			
-			Shop_Click = Hit.point;
+			Press_Point = Hit.point;
 			
 			if(Hit.collider.name != "My_ADS")
 			{
@@ -698,7 +698,7 @@ public class GameManger : MonoBehaviour
 			
 			// A release counts as a click only within 0.2 world units of where the press landed,
 			// so drags off a button do nothing.
-			if(Vector3.Distance(Hit.point, Shop_Click) < 0.2f)
+			if(Vector3.Distance(Hit.point, Press_Point) < 0.2f)
 			{
 				if(Hit.collider.name == "Evaluation")
 				{
@@ -1018,7 +1018,7 @@ public class GameManger : MonoBehaviour
 		
 		// A far-away point makes any later release without a fresh press fail the 0.2 distance
 		// check.
-		Shop_Click = Vector3.forward * 100;
+		Press_Point = Vector3.forward * 100;
 	}
 	
 	public void My_Road_Up()
