@@ -2164,13 +2164,13 @@ public class GameManger : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Losing focus during play pauses the game, but only once the opening zoom has finished.
+	/// Regaining focus during play pauses the game, but only once the opening zoom has finished.
 	/// </summary>
-	void OnApplicationFocus(bool Home)
+	void OnApplicationFocus(bool Focus)
 	{
 		LocalNotification_Push();
 		
-		if(Home)
+		if(Focus)
 		{
 			if(GS == GameState.Main)
 			{
