@@ -10,7 +10,7 @@ public class GameManger : MonoBehaviour
 {
 	public GameState GS = GameState.Start;
 
-	public System.Text.StringBuilder String_Sum = new System.Text.StringBuilder();
+	public StringBuilder String_Sum = new StringBuilder();
 
 	public Camera SubCamera;
 	public Camera MainCamera;
