@@ -1928,7 +1928,7 @@ public class GameManger : MonoBehaviour
 			Best_Text[0].text = String_Sum.ToString();
 			Best_Text[1].text = String_Sum.ToString();
 			
-			Social.ReportScore(Best, "YOUR_LEADERBOARD_ID", (bool succes) => {});
+			Social.ReportScore(Best, GPGS.leaderboard_ranking, (bool succes) => {});
 			
 			if(Best >= 900)
 			{
@@ -2081,7 +2081,7 @@ public class GameManger : MonoBehaviour
 	{
 		PlayerPrefs.SetInt("Social", 1);
 		
-		Social.ReportScore(Best, "YOUR_LEADERBOARD_ID", (bool succes) => {});
+		Social.ReportScore(Best, GPGS.leaderboard_ranking, (bool succes) => {});
 		
 		if(Best >= 10)
 		{
