@@ -58,7 +58,6 @@ public class MemoryPool : IDisposable, IEnumerable
                     Trigger_On(item.gameObject, false);
                     if (item.obstacle.Block != null)
                     {
-                        Vector3 sh;
                         for (int k = 0; k < item.obstacle.Ground_Filter.Length; k++)
                         {
                             item.obstacle.Ground_Filter[k].mesh = mesh;
@@ -66,14 +65,12 @@ public class MemoryPool : IDisposable, IEnumerable
                         }
                         if (mesh_Number == 0)
                         {
-                            sh = Vector3.one * 5;
-                            item.obstacle.Block.localScale = sh;
+                            item.obstacle.Block.localScale = Vector3.one * 5;
                             item.obstacle.Block_Shadow.localPosition = Vector3.down * 0.1f;
                         }
                         else
                         {
-                            sh = Vector3.one * 2.5f;
-                            item.obstacle.Block.localScale = sh;
+                            item.obstacle.Block.localScale = Vector3.one * 2.5f;
                             item.obstacle.Block_Shadow.localPosition = Vector3.down * 0.25f;
                         }
                         if (Light_On)
