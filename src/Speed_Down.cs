@@ -13,11 +13,9 @@ public class Speed_Down : MonoBehaviour
 
     private void Update()
     {
-        Vector3 rot = new Vector3(0, getAngle(transform.position.x, transform.position.z, Target_Transform.transform.position.x, Target_Transform.transform.position.z), 0);
-        float Dir = Mathf.LerpAngle(transform.eulerAngles.y, rot.y, Turn_Rate * Time.deltaTime);
-        Quaternion rotation = Quaternion.Euler(0.0f, Dir, 0.0f);
+        float Dir = Mathf.LerpAngle(transform.eulerAngles.y, getAngle(transform.position.x, transform.position.z, Target_Transform.position.x, Target_Transform.position.z), Turn_Rate * Time.deltaTime);
         Turn_Rate += 30.0f * Time.deltaTime;
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.Euler(0.0f, Dir, 0.0f);
         transform.Translate(Vector3.forward * 10.0f * Time.deltaTime);
     }
 
