@@ -24,7 +24,7 @@ public class Speed_Down : MonoBehaviour
         float x = x2 - x1;
         float z = z2 - z1;
         float theta = Mathf.Atan2(x, z);
-        float angle = theta * (180 / Mathf.PI);
+        float angle = theta * Mathf.Rad2Deg;
         if (transform.localScale.x <= -0.1f) angle *= -1.0f;
         return angle;
     }
