@@ -555,9 +555,7 @@ public class GameManger : MonoBehaviour
 	
 	void ClickPosProc(Vector3 tPos)
 	{
-		Vector3 _Vec = SubCamera.ScreenToWorldPoint(tPos);
-		
-		RaycastHit2D Hit = Physics2D.Raycast((Vector2)_Vec, Vector2.zero);
+		RaycastHit2D Hit = Physics2D.Raycast(SubCamera.ScreenToWorldPoint(tPos), Vector2.zero);
 		
 		bool Touch_Check = true;
 		
@@ -684,9 +682,7 @@ public class GameManger : MonoBehaviour
 	
 	void ClickPosProcUp(Vector3 tPos)
 	{
-		Vector3 _Vec = SubCamera.ScreenToWorldPoint(tPos);
-		
-		RaycastHit2D Hit = Physics2D.Raycast((Vector2)_Vec, Vector2.zero);
+		RaycastHit2D Hit = Physics2D.Raycast(SubCamera.ScreenToWorldPoint(tPos), Vector2.zero);
 		
 		if (Button_Scale_Tween != null)
 		{
