@@ -21,9 +21,9 @@ public class BlockLightPool : IDisposable, IEnumerable
         int count = Object_Sum.Length;
         for (int i = 0; i < count; i++)
         {
-            Item index = Object_Sum[i];
-            if (index.active)
-                yield return index.gameObject;
+            Item item = Object_Sum[i];
+            if (item.active)
+                yield return item.gameObject;
         }
     }
 
