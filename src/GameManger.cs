@@ -1484,9 +1484,9 @@ public class GameManger : MonoBehaviour
 		
 		if(Number == 0)
 		{
-			// The first cube, which is the only waypoint so far, sets the ball's colour. Later
-			// cubes are drawn in the neutral last material and carry a light sprite of the run
-			// colour instead.
+			// The first two cubes, made while the list holds no more than the first waypoint, set
+			// the ball's colour: the second is the tile the ball starts on. Later cubes are drawn
+			// in the neutral last material and carry a light sprite of the run colour instead.
 			if(PegTop_List.Count <= 1)
 			{
 				Character_Color_Number = color;
