@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public class BlockLightPool : IDisposable, IEnumerable
+public class BlockLightPool : IDisposable
 {
     private Item[] Object_Sum;
 
@@ -12,19 +12,6 @@ public class BlockLightPool : IDisposable, IEnumerable
         public GameObject gameObject;
         public SpriteRenderer renderer;
         public TweenAlpha alpha_Tween;
-    }
-
-    public IEnumerator GetEnumerator()
-    {
-        if (Object_Sum == null)
-            yield break;
-        int count = Object_Sum.Length;
-        for (int i = 0; i < count; i++)
-        {
-            Item item = Object_Sum[i];
-            if (item.active)
-                yield return item.gameObject;
-        }
     }
 
     public void Create(UnityEngine.Object original, int count, Transform Parent)
